@@ -8,7 +8,7 @@ using UnityEngine.UI;
     
 public class GameManager : MonoBehaviour
 {
-    public TutorialControler tutorialControler;
+    public TutorController tutorialControler;
     public TaskController taskController;
     public NavigationController navigationController;
 
