@@ -29,12 +29,11 @@ public class FinishMission : MonoBehaviour
                 levelSubpackInfo.currentHighestLevel = levelSubpackInfo.highestLevel;
             }
             // Saving happens before the next pack is unlocked, so that unlock is not part of this
-            // save.
+            // save; the save in ShowWinMenu holds it.
             PlayerData.instance.SaveData();
 
-            GameManager.instance.taskController.CompleteMission();
             // Only finishing the last level of the subpack (index highestLevel - 1) unlocks a
-            // pack.
+            // pack. Checked before CompleteMission, whose ShowWinMenu raises missionLevel.
             if (PlayerData.missionLevel == levelPackInformation.levelPackInfo[PlayerData.missionPack].levelSubpackInfo[PlayerData.missionSubpack].highestLevel - 1)
             {
                 if (PlayerData.missionPack + 1 < levelPackInformation.levelPackInfo.Count)
@@ -48,6 +47,7 @@ public class FinishMission : MonoBehaviour
                     levelPackInformation.levelPackInfo[levelPackInformation.levelPackInfo.Count - 1].isAvailable = true;
                 }
             }
+            GameManager.instance.taskController.CompleteMission();
         }
     }
     #endregion
