@@ -153,9 +153,10 @@ public class PlayerData : MonoBehaviour
         gold = Debug.isDebugBuild ? 100500 : 0;
         menuSteeringChoose = false;
         Initialize();
-        // ClearData deletes every PlayerPrefs key, including NotFirstTime written just before in
-        // Awake.
+        // ClearData deletes every PlayerPrefs key, so NotFirstTime, written just before in Awake,
+        // is written again for the next launch.
         ClearData();
+        PlayerPrefs.SetString("NotFirstTime", "NotFirstTime");
         SaveData();
         LoadDefaultInfoCar();
     }
