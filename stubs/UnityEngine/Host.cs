@@ -68,7 +68,8 @@ namespace UnityEngine
             if (builds.Count > 0) { go.pending = true; builds.Peek().Add(go); }
         }
 
-        internal static List<GameObject> SceneObjects() => objects.Where(g => g.Live).ToList();
+        /// <summary>Objects of the scene, those still being built included.</summary>
+        internal static List<GameObject> SceneObjects() => objects.Where(g => !g.destroyed).ToList();
 
         internal static void LoadScene(string name)
         {
