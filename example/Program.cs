@@ -2,20 +2,103 @@
 // Loading.LoadLevel and plays a short mission the way a player would, printing what the game's
 // code computed. Saves go to Application.persistentDataPath (UNITY_PERSISTENT_DATA_PATH).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 public static class Program
 {
     static void Show(string what, object value) => Console.WriteLine("  >> " + what + ": " + value);
 
-    public static void Main(string[] args)
+    static readonly Dictionary<string, Action> jobs = new Dictionary<string, Action>
     {
+        ["mission"] = PlayMission,
+        ["next"] = NextRestartMenu,
+        ["lose"] = Lose,
+    };
+
+    /// <summary>dotnet run --project example [job]; the job is "mission" when none is named.</summary>
+    public static int Main(string[] args)
+    {
+        var job = args.Length > 0 ? args[0] : "mission";
+        if (!jobs.TryGetValue(job, out var play))
+        {
+            Console.WriteLine("jobs: " + string.Join(", ", jobs.Keys));
+            return 1;
+        }
         Scenes.RegisterAll();
         Show("saves in", Application.persistentDataPath);
-        PlayMission();
+        play();
+        return 0;
     }
+
+    /// <summary>Loads the level of the current pack and waits out the 2 s hold.</summary>
+    static GameManager StartLevel()
+    {
+        Loading.LoadLevel(Resources.Load<LevelPackInformation>("Data/level_pack_information").levelPackInfo[PlayerData.missionPack].SceneName);
+        Host.Run(2.1f);
+        Show("playing", Mission());
+        return GameManager.instance;
+    }
+
+    static string Mission() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + ", "
+        + (GameManager.instance ? GameManager.instance.taskController.currentTask.name + ", car at " + Player.Car.transform.position : "no level")
+        + ", timeScale " + Time.timeScale;
+
+    static void Finish()
+    {
+        Player.Enter(GameManager.instance.taskController.currentTask.pathPoints.Last().gameObject);
+        var subpack = PlayerData.levelPackInformation.CurrentLevelPackInfo.CurrentLevelSubpackInfo;
+        Show("finished: missionLevel", PlayerData.missionLevel + ", currentHighestLevel " + subpack.currentHighestLevel + " of " + subpack.highestLevel
+            + ", packs available " + string.Join("/", PlayerData.levelPackInformation.levelPackInfo.Select(p => p.isAvailable)));
+    }
+
+    static void NextRestartMenu()
+    {
+        StartLevel();
+        Finish();
+        Player.Click("NextLevelButton");
+        Show("after NextLevel", Mission());
+        GameManager.instance.Restart();
+        Show("after Restart", Mission());
+        Host.Run(2.1f);
+        Finish();
+        Player.Click("NextLevelButton");
+        Show("NextLevel after the last level", Mission() + ", isLoadedFromGame " + PlayerData.isLoadedFromGame);
+        // The player picks the first level of the next pack, which is a DLC.
+        PlayerData.missionLevel = 0;
+        StartLevel();
+        PlayerData.missionPack = 1;
+        var back = Loading.Instance.Back;
+        GameManager.instance.Restart();
+        Show("Restart on the DLC pack", Mission() + ", loading backdrop was shown " + back.activeSelf);
+    }
+
+    static void Lose()
+    {
+        var gm = StartLevel();
+        Player.Enter(Scenes.Find("Water"));
+        Show("in the water", "GUI shown " + gm.commonGUI.activeSelf + ", cameraChangeCount " + Object.FindObjectOfType<RCCCamManager>().cameraChangeCount
+            + ", lose screen " + gm.lose_screen.activeSelf);
+        Host.Run(2.1f);
+        ShowLoss(gm);
+        gm.Restart();
+        gm = GameManager.instance;
+        Host.Run(2.1f);
+        Player.Drive(25, 1);
+        Player.Hit(new Vector3(0, 0, 3));
+        Show("hit the front at " + Player.Car.GetComponent<RCC_CarControllerV3>().speed + " km/h", "engine "
+            + PlayerData.carDamageInfo.infoCarDamage.First(c => c.carType == PlayerData.carInformation.currentCar.type).carParts[0].ConditonalParts
+            + ", lose screen " + gm.lose_screen.activeSelf);
+        Host.Run(2.1f);
+        ShowLoss(gm);
+    }
+
+    static void ShowLoss(GameManager gm) =>
+        Show("lost", "\"" + gm.loseText.text + "\", timeScale " + Time.timeScale + ", lose screen " + gm.lose_screen.activeSelf
+            + ", sound " + AudioManager.instance.source.playedClip.name + ", restart clickable " + Scenes.Find("RestartButton").GetComponent<UnityEngine.UI.Button>().interactable);
 
     static string Route() => string.Join(" -> ", NavigationController.Instance.currentPath.Select(p => p.name));
 
