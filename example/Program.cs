@@ -17,6 +17,8 @@ public static class Program
         ["mission"] = PlayMission,
         ["next"] = NextRestartMenu,
         ["lose"] = Lose,
+        ["damage"] = DamageAndRepair,
+        ["mud"] = Mud,
     };
 
     /// <summary>dotnet run --project example [job]; the job is "mission" when none is named.</summary>
@@ -144,5 +146,84 @@ public static class Program
         Show("win: missionLevel", PlayerData.missionLevel + ", currentHighestLevel " + subpack.currentHighestLevel
             + ", timeScale " + Time.timeScale + ", sound " + AudioManager.instance.source.playedClip.name);
         Show("saved files", string.Join(", ", Directory.GetFiles(Application.persistentDataPath).Select(Path.GetFileName).OrderBy(n => n)));
+    }
+
+    static string Parts(CarType type) => string.Join(", ", PlayerData.carDamageInfo.infoCarDamage.First(c => c.carType == type).carParts.Select(p => p.NamePart + " " + p.ConditonalParts));
+
+    static void DamageAndRepair()
+    {
+        StartLevel();
+        var rcc = Player.Car.GetComponent<RCC_CarControllerV3>();
+        Player.Car.GetComponent<CarDamageSystem>().DamagePartAction += (part, condition, message) =>
+            Show("  " + part, "condition " + condition + ", HUD colour " + Scenes.Find(part.ToString()).GetComponent<UnityEngine.UI.Image>().color);
+        Player.Drive(10, 1);
+        foreach (var (side, point) in new[] { ("front", new Vector3(0, 0, 3)), ("front-left", new Vector3(-2, 0, 2)), ("front-right", new Vector3(2, 0, 2)),
+            ("back-left", new Vector3(-2, 0, -2)), ("back-right", new Vector3(2, 0, -2)) })
+        {
+            Show("hit " + side, rcc.speed + " km/h");
+            Player.Hit(point);
+        }
+        Show("wheels", string.Join(", ", Player.Car.GetComponentsInChildren<RCC_WheelCollider>().Select(w => w.name + " " + w.conditionPart)));
+        Show("engine", "maxspeed " + rcc.maxspeed + ", effects on: " + string.Join(", ", new[] { "Fire", "BlackSmoke", "WhiteSmoke" }.Where(e => Player.Car.transform.Find("Engine/Explosions/" + e).gameObject.activeSelf)));
+        var message = Scenes.Find("DamageMessage");
+        Show("damage message", message.activeSelf);
+        Host.Run(3.1f);
+        Show("damage message 3 s later", message.activeSelf);
+        var type = PlayerData.carInformation.currentCar.type;
+        Show("PlayerData damage", Parts(type));
+
+        GameManager.instance.Restart();
+        Host.Step();
+        Show("after Restart, wheels", string.Join(", ", Player.Car.GetComponentsInChildren<RCC_WheelCollider>().Select(w => w.name + " " + w.conditionPart)));
+
+        var info = PlayerData.carDamageInfo;
+        Show("repair: missing points", info.ConditionDamageCar(type) + ", cost " + info.CostRepear(type) + ", worst part's damage " + info.FindMaxDamagePart(type));
+        info.RepearCar(type);
+        Show("after RepearCar", Parts(type) + "; cost now " + info.CostRepear(type));
+        Player.Car.GetComponent<CarDamageSystem>().RepearAllPart();
+        Show("after RepearAllPart, wheels", string.Join(", ", Player.Car.GetComponentsInChildren<RCC_WheelCollider>().Select(w => w.name + " " + w.conditionPart)));
+    }
+
+    static void Mud()
+    {
+        UnityEngine.Random.InitState(2);
+        var gm = StartLevel();
+        var rcc = Player.Car.GetComponent<RCC_CarControllerV3>();
+        var offroad = Player.Car.GetComponent<OffroadCarController>();
+        var particles = offroad.dirtParaicles;
+        string State() => "inDirt " + offroad.inDirt + ", engineTorque " + rcc.engineTorque + ", maxspeed " + rcc.maxspeed + ", gears " + rcc.totalGears
+            + ", wheel brake " + rcc.FrontLeftWheelCollider.wheelCollider.brakeTorque + ", friction " + rcc.FrontLeftWheelCollider.forwardFrictionCurve.stiffness
+            + "/" + rcc.FrontLeftWheelCollider.sidewaysFrictionCurve.stiffness + ", speed " + rcc.speed;
+        string Effects() => "particles " + string.Join("/", particles.Select(p => p.enableEmission + " rate " + p.emissionRate)) + ", mud sound " + gm.MudAudioSource.isPlaying
+            + ", dirt image alpha " + gm.DirtImage.color.a + ", splash " + gm.SplashAudioSource.isPlaying;
+        Show("before the mud", State());
+        Player.Drive(5, 1);
+        Player.Reach(Scenes.Find("Mud"));
+        Host.Step();
+        Show("in mud at 18 km/h", State());
+        Show("effects", Effects());
+        Host.Run(0.3f);
+        Show("0.3 s later", Effects());
+        Host.Run(1);
+        Show("1.3 s later", Effects());
+        Host.Run(1.1f);
+        Show("2.4 s later", Effects());
+
+        Player.Click("LowOff");
+        Player.Drive(2, 1);
+        Host.Step();
+        Show("low gear in mud", State() + "; LowOn shown " + gm.lowOnButton.activeSelf);
+        Player.Click("DiffLockOff");
+        Show("diff lock", rcc.difflock + ", biasedWheelTorque " + rcc.biasedWheelTorque + ", DiffLockOn shown " + gm.diffLockOnButton.activeSelf);
+        Player.Drive(0, 0);
+        Host.Step();
+        Show("stopped in mud", Effects());
+
+        Player.Drive(5, 1);
+        Player.Exit(Scenes.Find("Mud"));
+        Player.Click("LowOn");
+        Host.Step();
+        Show("out of mud, normal gear", State());
+        Show("effects", Effects());
     }
 }
