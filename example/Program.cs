@@ -19,6 +19,8 @@ public static class Program
         ["lose"] = Lose,
         ["damage"] = DamageAndRepair,
         ["mud"] = Mud,
+        ["profile"] = Profile,
+        ["menu"] = MenuAndAds,
     };
 
     /// <summary>dotnet run --project example [job]; the job is "mission" when none is named.</summary>
@@ -225,5 +227,94 @@ public static class Program
         Host.Step();
         Show("out of mud, normal gear", State());
         Show("effects", Effects());
+    }
+
+    static string SaveFile(string name) => Path.Combine(Application.persistentDataPath, name);
+
+    static void Launch(string what)
+    {
+        bool first = !File.Exists(SaveFile("PlayerPrefs.json"));
+        Host.Reset();
+        Loading.LoadLevel("Menu");
+        Host.Step();
+        var car = PlayerData.carInformation.currentCar;
+        Show(what + (first ? " (first launch)" : ""), "gold " + PlayerData.Gold + ", steering " + PlayerData.steeringType
+            + ", daily reward at start " + GM.Plugins.DailyReward.DailyRewardScript.instance.showAtStart + ", " + car.type + " engine upgrade " + car.EngineUpgrade
+            + ", packs available " + string.Join("/", PlayerData.levelPackInformation.levelPackInfo.Select(p => p.isAvailable))
+            + ", damage entries " + PlayerData.carDamageInfo.infoCarDamage.Count + ", " + Parts(car.type));
+        Show("files", string.Join(", ", Directory.GetFiles(Application.persistentDataPath).Select(Path.GetFileName).OrderBy(n => n)));
+    }
+
+    static void Profile()
+    {
+        Launch("launch");
+        PlayerData.OnGoldChanged += () => Show("OnGoldChanged", PlayerData.Gold);
+        PlayerData.Gold += 500;
+        PlayerData.carInformation.currentCar.EngineUpgrade = 3;
+        PlayerData.levelPackInformation.levelPackInfo[1].isAvailable = true;
+        PlayerData.carDamageInfo.infoCarDamage[0].carParts[2].ConditonalParts = 70;
+        PlayerData.instance.SetSteeringType(3);
+        Launch("next launch");
+        File.WriteAllText(SaveFile("playerDatav0_1.dat"), "not json");
+        Launch("launch with an unreadable playerDatav0_1.dat");
+        Show("playerDatav0_1.dat now starts with", File.ReadAllText(SaveFile("playerDatav0_1.dat")).Substring(0, 30));
+        PlayerData.instance.ClearData();
+        Show("after ClearData", "engine upgrade " + PlayerData.carInformation.currentCar.EngineUpgrade + ", packs available "
+            + string.Join("/", PlayerData.levelPackInformation.levelPackInfo.Select(p => p.isAvailable)));
+    }
+
+    static string Bars() => string.Join(", ", new[] { "EngineBar", "BrakesBar", "TiresBar" }.Select(n => Scenes.Find(n).GetComponent<UnityEngine.UI.Image>())
+        .Select(i => i.name + " " + i.fillAmount.ToString("0.00") + " " + i.color));
+
+    static void MenuAndAds()
+    {
+        Loading.LoadLevel("Menu");
+        Host.Step();
+        var subpack = PlayerData.levelPackInformation.CurrentLevelPackInfo.CurrentLevelSubpackInfo;
+        Show("level buttons (" + subpack.currentHighestLevel + " of " + subpack.highestLevel + " finished)", string.Join(", ", Object.FindObjectsOfType<ButtonLevel>()
+            .Select(b => b.name + " '" + b.LevelText.text + "' " + (b.Opened ? "open" : "locked") + " " + b.img.sprite.name + " clickable " + b.btn.interactable)));
+        Player.Click("Garage");
+        Show("upgrade bars", Bars());
+        PlayerData.carInformation.currentCar.SteerUpgrade = 10;
+        Player.Click("Garage");
+        Show("upgrade bars, tires at 10", Bars());
+
+        var money = Scenes.Find("Money").GetComponent<UnityEngine.UI.Text>();
+        Show("gold", PlayerData.Gold);
+        Player.Click("EarnButton");
+        Show("rewarded ad watched: gold", PlayerData.Gold + ", money text " + money.text);
+        GMHZ_Show.IncentivizedAvailable = false;
+        Host.Step();
+        Show("no ad ready: EarnButton clickable", Scenes.Find("EarnButton").GetComponent<UnityEngine.UI.Button>().interactable);
+        GMHZ_Show.IncentivizedAvailable = true;
+
+        var gm = StartLevel();
+        var doubleReward = Scenes.Find("DoubleReward");
+        Player.Click("DoubleReward");
+        Show("DoubleReward: gold", PlayerData.Gold + ", text " + doubleReward.GetComponent<DoubleReward>().rewardText.text + ", shown " + doubleReward.activeSelf);
+        GMHZ_Show.Instance.ShowIncentivized();
+        Show("another ad: gold", PlayerData.Gold);
+        Player.Click("ShowAdButton");
+        Show("interstitials shown", GMHZ_Show.Instance.interstitialsShown);
+
+        var audio = AudioManager.instance;
+        audio.PlaySound("win");
+        audio.PlaySound("fail");
+        Show("PlaySound win then fail", audio.source.playedClip.name + ", volume " + audio.source.volume + ", playing " + audio.source.isPlaying);
+        Host.Run(1.1f);
+        audio.PlaySoundClip("fail", true);
+        Host.Run(3);
+        Show("looped fail 3 s later", "playing " + audio.source.isPlaying + ", loop " + audio.source.loop);
+        audio.StopSoundClip();
+        Show("stopped", audio.source.isPlaying);
+
+        var blink = Scenes.Find("NextLevelButton");
+        var image = blink.GetComponent<UnityEngine.UI.Image>();
+        gm.Pause();
+        for (int i = 0; i < 5; i++)
+        {
+            Show("blinking button while paused at " + Time.unscaledTime.ToString("0.00") + " s", "alpha " + image.color.a.ToString("0.00") + ", scale " + blink.transform.localScale.x.ToString("0.00"));
+            Host.Run(0.5f);
+        }
     }
 }
