@@ -21,6 +21,8 @@ public static class Program
         ["mud"] = Mud,
         ["profile"] = Profile,
         ["menu"] = MenuAndAds,
+        ["tutorial"] = Tutorial,
+        ["helpers"] = Helpers,
     };
 
     /// <summary>dotnet run --project example [job]; the job is "mission" when none is named.</summary>
@@ -316,5 +318,63 @@ public static class Program
             Show("blinking button while paused at " + Time.unscaledTime.ToString("0.00") + " s", "alpha " + image.color.a.ToString("0.00") + ", scale " + blink.transform.localScale.x.ToString("0.00"));
             Host.Run(0.5f);
         }
+    }
+
+    static void Tutorial()
+    {
+        StartLevel();
+        var section = TutorController.instance.sections[0];
+        var text = Scenes.Find("TutorialText").GetComponent<UnityEngine.UI.Text>();
+        var rcc = Player.Car.GetComponent<RCC_CarControllerV3>();
+        string Panels() => string.Join(", ", section.StepsTutor.Select(s => s.Name + (s.GameObjectCanvas.activeSelf ? " shown" : " hidden")));
+        Player.Reach(section.PositionStart.gameObject);
+        Show("entered " + section.NameSection + " start", section.SectionGameObjects[0].name + " shown " + section.SectionGameObjects[0].activeSelf + ", text '" + text.text + "', " + Panels());
+        Scenes.Find("TutorialTireSlider").GetComponent<UnityEngine.UI.Scrollbar>().value = 0.25f;
+        Host.Step();
+        Show("tire slider at 0.25", "car's slider " + Object.FindObjectOfType<RCC_MobileButtons>().tireReleaseScrollbar.value + ", text '" + text.text + "', " + Panels());
+        Host.Step(2);
+        Player.Drive(10, 1);
+        Host.Step();
+        Show("winch lesson: car speed", rcc.speed + " km/h, held " + (Player.Car.GetComponent<TutorialPosition>() != null));
+        WinchLogic.instance.AttackTree(section.SectionGameObjects[0].transform);
+        Show("winch hooked the tree", "text '" + text.text + "', " + Panels());
+        Player.Reach(Scenes.Find("WinchEndZone"));
+        Player.Drive(10, 1);
+        Host.Step();
+        Show("reached the end zone", "text '" + text.text + "', car speed " + rcc.speed + " km/h, held " + (Player.Car.GetComponent<TutorialPosition>() != null));
+    }
+
+    static void Helpers()
+    {
+        var gm = StartLevel();
+        var marker = Scenes.Find("TargetMarker");
+        Player.Reach(marker);
+        Show("PlayerCloseToTarget: inside, mesh shown", marker.GetComponent<MeshRenderer>().enabled);
+        Player.Exit(marker);
+        Show("left, mesh shown", marker.GetComponent<MeshRenderer>().enabled);
+        var arrow = Scenes.Find("TutorialArrow").GetComponent<LockAtButton>();
+        Show("LockAtButton faces", arrow.transform.forward + " toward " + (arrow.target.position - arrow.transform.position).normalized);
+        gm.Pause();
+        Show("Pause: timeScale", Time.timeScale);
+        Player.Click("PlayButton");
+        Show("PlayGame.Play: timeScale", Time.timeScale);
+        Scenes.Find("Rock").SendMessage("Find");
+        Show("FindMin made", Scenes.Find("Rock_Ymin").transform.position);
+        var rateUs = ScriptableObject.CreateInstance<RateUsData>();
+        JsonUtility.FromJsonOverwrite("{\"iD_iOS\":\"000000000\",\"Bundle_ID_Android\":\"com.example.truck\",\"E_Mail\":\"support@example.com\"}", rateUs);
+        Show("RateUsData", rateUs.Get_iD_iOS() + ", " + rateUs.Get_Bundle_ID_Android() + ", " + rateUs.Get_E_Mail());
+        gm.TeleportToFinish();
+        Show("TeleportToFinish: car at", Player.Car.transform.position);
+        gm.UpdateRotation(Scenes.Find("N3").transform);
+        Show("UpdateRotation to N3: car forward", Player.Car.transform.forward + ", camera forward " + Camera.main.transform.forward);
+        gm.ResetCameraWiew();
+        Show("ResetCameraWiew: camera at", Camera.main.transform.position);
+        foreach (var type in new[] { 1, 2, 3 })
+        {
+            gm.SetStereringType(type);
+            Show("SetStereringType " + type, "steering wheel " + RCC_Settings.instance.useSteeringWheelForSteering + ", accelerometer " + RCC_Settings.instance.useAccelerometerForSteering);
+        }
+        gm.DeleteAll();
+        Show("DeleteAll: GoldCurrent kept", PlayerPrefs.HasKey("GoldCurrent"));
     }
 }
