@@ -29,6 +29,9 @@ public abstract class EngineTest : IDisposable
         return GameManager.instance;
     }
 
+    protected static void Near(Vector3 expected, Vector3 actual) =>
+        Assert.True(Vector3.Distance(expected, actual) < 1e-3f, expected + " expected, not " + actual);
+
     public void Dispose()
     {
         Host.Reset();
