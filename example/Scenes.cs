@@ -58,7 +58,6 @@ public static class Scenes
     static BoxCollider Trigger(GameObject go, Vector3 size)
     {
         var box = go.AddComponent<BoxCollider>();
-        box.isTrigger = true;
         box.size = size;
         return box;
     }

@@ -39,7 +39,7 @@ public class MissionTests : EngineTest
     }
 
     static string[] Route() => NavigationController.Instance.currentPath.Select(p => p.name).ToArray();
-    static float Yaw(Transform t) => Quaternion.LookRotation(Vector3.ProjectOnPlane(t.forward, Vector3.up), Vector3.up).eulerAngles.y;
+    static float Yaw(Transform t) => Quaternion.LookRotation(Vector3.ProjectOnPlane(t.forward, Vector3.up)).eulerAngles.y;
     static float Turn(float from, float to) => ((to - from) % 360 + 540) % 360 - 180;
 
     [Fact]

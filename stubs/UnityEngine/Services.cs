@@ -18,7 +18,6 @@ namespace UnityEngine
     {
         public static float timeScale = 1;
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static int frameCount { get; private set; }
@@ -26,7 +25,6 @@ namespace UnityEngine
         internal static void BeginFrame(float step)
         {
             frameCount++;
-            unscaledDeltaTime = step;
             deltaTime = step * timeScale;
             time += deltaTime;
             unscaledTime += step;
@@ -35,7 +33,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             timeScale = 1;
-            deltaTime = unscaledDeltaTime = time = unscaledTime = 0;
+            deltaTime = time = unscaledTime = 0;
         }
     }
 
@@ -105,7 +103,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => Prefs.ints.ContainsKey(key) || Prefs.strings.ContainsKey(key);
         public static int GetInt(string key, int defaultValue = 0) => Prefs.ints.TryGetValue(key, out var v) ? v : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Prefs.strings.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetInt(string key, int value) { Prefs.strings.Remove(key); Prefs.ints[key] = value; }
         public static void SetString(string key, string value) { Prefs.ints.Remove(key); Prefs.strings[key] = value; }
         public static void DeleteAll() { Prefs.ints.Clear(); Prefs.strings.Clear(); }

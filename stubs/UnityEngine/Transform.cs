@@ -82,7 +82,7 @@ namespace UnityEngine
         public void LookAt(Vector3 worldPosition)
         {
             var to = worldPosition - position;
-            if (to.magnitude > 1e-5f) rotation = Quaternion.LookRotation(to, Vector3.up);
+            if (to.magnitude > 1e-5f) rotation = Quaternion.LookRotation(to);
         }
 
         static Vector3 Divide(Vector3 a, Vector3 b) => new Vector3(a.x / b.x, a.y / b.y, a.z / b.z);
