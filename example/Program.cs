@@ -336,7 +336,7 @@ public static class Program
         Player.Drive(10, 1);
         Host.Step();
         Show("winch lesson: car speed", rcc.speed + " km/h, held " + (Player.Car.GetComponent<TutorialPosition>() != null));
-        WinchLogic.instance.AttackTree(section.SectionGameObjects[0].transform);
+        WinchLogic.instance.AttackTree();
         Show("winch hooked the tree", "text '" + text.text + "', " + Panels());
         Player.Reach(Scenes.Find("WinchEndZone"));
         Player.Drive(10, 1);

@@ -7,9 +7,6 @@ public class WinchLogic : MonoBehaviour
 
     public event Action AttackTreeAction;
 
-    [HideInInspector]
-    public Transform attachedTree;
-
     private void Awake()
     {
         instance = this;
@@ -18,9 +15,8 @@ public class WinchLogic : MonoBehaviour
     /// <summary>
     /// Hooks the winch to a tree.
     /// </summary>
-    public void AttackTree(Transform tree)
+    public void AttackTree()
     {
-        attachedTree = tree;
         if (AttackTreeAction != null)
         {
             AttackTreeAction();

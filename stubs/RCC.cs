@@ -69,7 +69,6 @@ public class RCCCarCamera : MonoBehaviour
 public class RCCCamManager : MonoBehaviour
 {
     public int cameraChangeCount;
-    /// <summary>The camera mode in use; the stand-in only records the switch.</summary>
-    public int currentMode;
-    public void ChangeCamera() => currentMode = cameraChangeCount;
+    /// <summary>Switching the view is the package's rendering; the stand-in keeps only the count.</summary>
+    public void ChangeCamera() { }
 }

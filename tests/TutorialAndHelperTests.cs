@@ -29,7 +29,7 @@ public class TutorialAndHelperTests : EngineTest
         Player.Drive(10, 1);
         Host.Step();
         Assert.Equal(0, Player.Car.GetComponent<Rigidbody>().velocity.magnitude);
-        WinchLogic.instance.AttackTree(section.SectionGameObjects[0].transform);
+        WinchLogic.instance.AttackTree();
         Assert.Equal(section.StepsTutor[2].Description, text.text);
         Player.Reach(Scenes.Find("WinchEndZone"));
         Assert.Equal(section.StepsTutor[3].Description, text.text);
