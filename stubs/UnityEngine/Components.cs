@@ -48,7 +48,6 @@ namespace UnityEngine
     {
         public float distance;
         public Vector3 point;
-        public Collider collider;
     }
 
     public struct LayerMask
@@ -75,7 +74,7 @@ namespace UnityEngine
                     && (!found || distance < hitInfo.distance))
                 {
                     found = true;
-                    hitInfo = new RaycastHit { distance = distance, point = ray.GetPoint(distance), collider = box };
+                    hitInfo = new RaycastHit { distance = distance, point = ray.GetPoint(distance) };
                 }
             }
             return found;
