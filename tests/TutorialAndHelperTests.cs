@@ -101,6 +101,18 @@ public class TutorialAndHelperTests : EngineTest
     }
 
     [Fact]
+    public void TheContextMenuMarksTheLowestRendererBoundAndDeletesAllPrefs()
+    {
+        var gm = StartLevel();
+        Scenes.Find("Rock").SendMessage("Find");
+        // RockBase, 1.5 high at y -0.25 under the rock at (10, 0, 30), reaches lowest.
+        Near(new Vector3(10, -1, 30), Scenes.Find("Rock_Ymin").transform.position);
+        Assert.True(PlayerPrefs.HasKey("NotFirstTime"));
+        gm.DeleteAll();
+        Assert.False(PlayerPrefs.HasKey("NotFirstTime"));
+    }
+
+    [Fact]
     public void SteeringTypesSetTheSteeringInputAndOthersLeaveIt()
     {
         var gm = StartLevel();
