@@ -254,7 +254,6 @@ public static class Scenes
         gm.taskController = tasks;
         gm.navigationController = navigation;
         gm.tutorialControler = tutor;
-        gm.textManager = gm.gameObject.AddComponent<TextManager>();
         gm.LodadScreen = Make("LoadingScreen", canvas, active: false).AddComponent<LoadingScreen>();
         Set(gm, "layerSpawn", (LayerMask)(1 << SpawnLayer));
 
@@ -327,8 +326,8 @@ public static class Scenes
         Set(damage, "carParts", parts);
 
         var dirt = Make("DirtParticles", car.transform);
-        offroad.dirtParaicles = new[] { "DirtLeft", "DirtRight", "Splash" }
-            .Select(n => Make(n, dirt.transform, active: false).AddComponent<ParticleSystem>()).Take(2).ToArray();
+        offroad.dirtParaicles = new[] { "DirtLeft", "DirtRight" }
+            .Select(n => Make(n, dirt.transform, active: false).AddComponent<ParticleSystem>()).ToArray();
         return car;
     }
 }

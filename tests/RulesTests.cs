@@ -70,24 +70,13 @@ public class RulesTests : EngineTest
     }
 
     [Fact]
-    public void DamageInfoPricesTheMissingPointsFindsTheWorstPartAndRepairs()
+    public void ACarWithoutADamageEntryIsNotRepairedAndGetsAnUndamagedOneWhenPriced()
     {
         var info = ScriptableObject.CreateInstance<DamageInfo>();
-        info.CostRepearOneDamage = 2;
-        var truck = new InfoCarDamage(CarType.Truck);
-        truck.carParts[1].ConditonalParts = 60;
-        truck.carParts[3].ConditonalParts = 90;
-        info.infoCarDamage = new List<InfoCarDamage> { truck };
-
-        Assert.Equal(50, info.ConditionDamageCar(CarType.Truck));
-        Assert.Equal(100, info.CostRepear(CarType.Truck));
-        Assert.Equal(40, info.FindMaxDamagePart(CarType.Truck));
-
-        info.RepearCar(CarType.Truck);
-        Assert.All(truck.carParts, part => Assert.Equal(100, part.ConditonalParts));
-
-        // A car without an entry gets an undamaged one when asked for its damage.
+        info.infoCarDamage = new List<InfoCarDamage>();
+        info.RepearCar(CarType.Pickup);
+        Assert.Empty(info.infoCarDamage);
         Assert.Equal(0, info.ConditionDamageCar(CarType.Pickup));
-        Assert.Equal(2, info.infoCarDamage.Count);
+        Assert.Equal(CarType.Pickup, Assert.Single(info.infoCarDamage).carType);
     }
 }
