@@ -33,9 +33,9 @@ public class DamageCount : ScriptableObject
     }
 
     /// <summary>
-    /// With fewer than two points, or a speed at or above every partSpeed, the result stays 75. The
-    /// loop never breaks, so the last segment ending above the speed sets the slope, and the result
-    /// is slope times speed. With points (0,0) and (100,50) at speed 60: 0.5 × 60 = 30.
+    /// With fewer than two points, or a speed at or above every partSpeed, the result stays 75.
+    /// Otherwise the first segment ending above the speed is followed from its start point. With
+    /// points (0,10) and (100,60) at speed 50: 10 + 0.5 × 50 = 35.
     /// </summary>
     public float Damage(float currentSpeed)
     {
@@ -46,7 +46,8 @@ public class DamageCount : ScriptableObject
             {
                 float lineFunction = (countDamages[part].countDamage - countDamages[part - 1].countDamage) / (countDamages[part].partSpeed - countDamages[part - 1].partSpeed);
                 Debug.Log(lineFunction);
-                damage = lineFunction * currentSpeed;
+                damage = countDamages[part - 1].countDamage + lineFunction * (currentSpeed - countDamages[part - 1].partSpeed);
+                break;
             }
         }
         return damage;

@@ -189,7 +189,7 @@ public class MissionTests : EngineTest
         gm.Restart();
         gm = GameManager.instance;
         Host.Run(2.1f);
-        Player.Drive(25, 1);
+        Player.Drive(31, 1);
         Player.Hit(new Vector3(0, 0, 3));
         Host.Run(2.1f);
         Assert.Equal("The truck is wrecked. Mission failed.", gm.loseText.text);

@@ -53,11 +53,11 @@ public class RulesTests : EngineTest
     }
 
     [Fact]
-    public void DamageTakesTheSlopeOfTheLastSegmentAboveTheSpeedTimesTheSpeed()
+    public void DamageFollowsTheFirstSegmentAboveTheSpeedFromItsStartPoint()
     {
-        Assert.Equal(30, Count((0, 0), (100, 50)).Damage(60), 3);
-        // Both segments end above 10; the last one's slope, (100-20)/(200-50), decides.
-        Assert.Equal(10 * 80f / 150, Count((0, 0), (50, 20), (200, 100)).Damage(10), 3);
+        Assert.Equal(35, Count((0, 10), (100, 60)).Damage(50), 3);
+        // Both segments end above 10; the first one, 20/50, decides.
+        Assert.Equal(4, Count((0, 0), (50, 20), (200, 100)).Damage(10), 3);
         Assert.Equal(75, Count((0, 0), (100, 50)).Damage(120));
         Assert.Equal(75, Count((0, 0)).Damage(10));
     }

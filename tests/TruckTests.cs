@@ -21,8 +21,8 @@ public class TruckTests : EngineTest
     [Fact]
     public void J6_AHitDamagesThePartOnItsSideByTheSpeedAndTheNextLoadKeepsIt()
     {
-        Drive(10);
-        float damage = Resources.Load<DamageCount>("DamageCount").Damage(36);
+        Drive(16);
+        float damage = Resources.Load<DamageCount>("DamageCount").Damage(16 * 3.6f);
         var rcc = Rcc;
         float maxSpeed = rcc.maxspeed;
         Player.Hit(new Vector3(0, 0, 3));
@@ -50,11 +50,11 @@ public class TruckTests : EngineTest
     [Fact]
     public void APartBreaksAtTheMinimumAndNotAbove()
     {
-        var gm = Drive(89 / 3.6f);
+        var gm = Drive(109 / 3.6f);
         Player.Hit(new Vector3(0, 0, 3));
         Host.Run(2.1f);
         Assert.False(gm.lose_screen.activeSelf);
-        Player.Drive(1 / 3.6f, 1);
+        Player.Drive(2 / 3.6f, 1);
         Player.Hit(new Vector3(0, 0, 3));
         Assert.Equal(Resources.Load<DamageCount>("DamageCount").MinСonditionPart, Saved()[0].ConditonalParts, 3);
         Host.Run(2.1f);
