@@ -59,7 +59,7 @@ public class PathFounder
             {
                 NavPoint findPoint = points[i].navLinks[j];
                 int index = System.Array.FindIndex(points, point => point == findPoint);
-                // A link to a point outside the array leaves a null entry in links.
+                // A link to a point outside the array leaves a null entry, dropped before sorting.
                 if (index != -1)
                 {
                     links[j] = new GraphLink
@@ -73,6 +73,7 @@ public class PathFounder
                     Debug.LogWarning("Linked node not found in navigation points! Check links for node " + points[i].name);
                 }
             }
+            links = System.Array.FindAll(links, link => link != null);
             // Orders links nearest first; Dijkstra's result does not depend on this order.
             System.Array.Sort(links, delegate(GraphLink link, GraphLink graphLink)
             {

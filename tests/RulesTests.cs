@@ -20,6 +20,7 @@ public class RulesTests : EngineTest
     {
         NavPoint a = Point("A", 0, 0), b = Point("B", 0, 10), c = Point("C", 0, 20), far = Point("Far", 30, 10), lone = Point("Lone", 50, 50);
         Link(a, b); Link(b, c); Link(a, far); Link(far, c);
+        a.navLinks.Add(Point("Outside", 0, -10));
         var founder = new PathFounder();
         founder.RefreshGraph(new[] { a, b, c, far, lone });
 
