@@ -41,10 +41,12 @@ public class DoubleReward : MonoBehaviour
 	public void OnDisable()
 	{
 		earnButton.onClick.RemoveAllListeners();
+		GMHZ_Show.IncentivizedComplited -= GiveReward;
 	}
 
 	public void EarnButtonHandler()
 	{
+		GMHZ_Show.IncentivizedComplited -= GiveReward;
 		GMHZ_Show.IncentivizedComplited += GiveReward;
 		GMHZ_Show.Instance.ShowIncentivized();
 	}

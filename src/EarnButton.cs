@@ -9,7 +9,7 @@ public class EarnButton : MonoBehaviour
     public Text moneyText;
 
     /// <summary>
-    /// No guard flag here: each subscription pays once, then removes itself.
+    /// Pays once per completed ad, then removes itself.
     /// </summary>
     private void GiveReward()
     {
@@ -31,11 +31,13 @@ public class EarnButton : MonoBehaviour
     public void OnDisable()
     {
         earnButton.onClick.RemoveAllListeners();
+        GMHZ_Show.IncentivizedComplited -= GiveReward;
     }
     
     public void EarnButtonHandler()
     {
-        // The handler subscribes before the ad is shown so the completion event reaches it.
+        // The handler subscribes once, before the ad is shown, so the completion event reaches it.
+        GMHZ_Show.IncentivizedComplited -= GiveReward;
         GMHZ_Show.IncentivizedComplited += GiveReward;
         GMHZ_Show.Instance.ShowIncentivized();
     }

@@ -79,6 +79,10 @@ public class ProfileTests : EngineTest
     {
         Launch();
         int gold = PlayerData.Gold;
+        // An ad that does not complete leaves no second payout for the next one.
+        GMHZ_Show.IncentivizedAvailable = false;
+        Player.Click("EarnButton");
+        GMHZ_Show.IncentivizedAvailable = true;
         Player.Click("EarnButton");
         Assert.Equal(gold + 1100, PlayerData.Gold);
         Assert.Equal((gold + 1100).ToString(), Scenes.Find("Money").GetComponent<Text>().text);
@@ -101,6 +105,17 @@ public class ProfileTests : EngineTest
         int shown = GMHZ_Show.Instance.interstitialsShown;
         Player.Click("ShowAdButton");
         Assert.Equal(shown + 1, GMHZ_Show.Instance.interstitialsShown);
+
+        // An unfinished ad on a screen that is gone pays that screen nothing when a later ad completes.
+        StartLevel();
+        GMHZ_Show.IncentivizedAvailable = false;
+        Player.Click("DoubleReward");
+        GMHZ_Show.IncentivizedAvailable = true;
+        GameManager.instance.Menu();
+        Host.Step();
+        gold = PlayerData.Gold;
+        Player.Click("EarnButton");
+        Assert.Equal(gold + 1100, PlayerData.Gold);
     }
 
     [Fact]
