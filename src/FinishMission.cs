@@ -18,11 +18,11 @@ public class FinishMission : MonoBehaviour
         {
             levelPackInformation = PlayerData.levelPackInformation;
             levelSubpackInfo = levelPackInformation.CurrentLevelPackInfo.CurrentLevelSubpackInfo;
-            // Keeps currentHighestLevel within highestLevel; a value already above the cap is
-            // pulled back down to it.
+            // Raises currentHighestLevel past the finished level only, within highestLevel; a value
+            // already above the cap is pulled back down to it.
             if (levelSubpackInfo.currentHighestLevel < levelSubpackInfo.highestLevel)
             {
-                levelSubpackInfo.currentHighestLevel++;
+                levelSubpackInfo.currentHighestLevel = Mathf.Max(levelSubpackInfo.currentHighestLevel, PlayerData.missionLevel + 1);
             }
             else
             {

@@ -124,7 +124,12 @@ public class MissionTests : EngineTest
         var saved = JsonUtility.FromJson<GameData>(File.ReadAllText(Path.Combine(saves, "playerDatav0_1.dat")));
         Assert.Equal(1, saved.levelPackInfo[0].levelSubpackInfo[0].currentHighestLevel);
 
-        gm.NextLevel();
+        // Finishing the first level again unlocks nothing new.
+        PlayerData.missionLevel = 0;
+        Player.Enter(StartLevel().taskController.currentTask.pathPoints.Last().gameObject);
+        Assert.Equal(1, PlayerData.levelPackInformation.levelPackInfo[0].levelSubpackInfo[0].currentHighestLevel);
+
+        GameManager.instance.NextLevel();
         Host.Step();
         Player.Enter(GameManager.instance.taskController.currentTask.pathPoints.Last().gameObject);
         Assert.True(PlayerData.levelPackInformation.levelPackInfo[1].isAvailable);
