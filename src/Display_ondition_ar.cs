@@ -65,11 +65,11 @@ public class DisplayСonditionСar : MonoBehaviour
 
         Image partConditionImage = displayConditionPartCar[partCar];
 
-        // Only damaging hits show the message; loaded values don't. Each hit starts its own
-        // 3-second coroutine, so an earlier one can hide the text while a later one is still
-        // running.
+        // Only damaging hits show the message; loaded values don't. Each hit restarts the
+        // 3-second coroutine, so the message stays 3 seconds after the latest hit.
         if (DisplayMessage && InfoMachineDamaged != null)
         {
+            StopAllCoroutines();
             StartCoroutine(cr_ActiveInfoMachineDamaged());
         }
 

@@ -272,7 +272,7 @@ public class GameManager : MonoBehaviour
     public void Play(bool isAutoASave = true)
     {
         Time.timeScale = 1;
-        PlayerData.instance.SaveData();
+        if (isAutoASave) PlayerData.instance.SaveData();
     }
 
     /// <summary>

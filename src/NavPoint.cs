@@ -38,9 +38,8 @@ public class NavPoint : MonoBehaviour
 	private void OnTriggerEnter(Collider collider)
     {
         GameObject playerGameObject = collider.gameObject;
-        // playerTag has to be set through SetPlayerReachedFunction before the player touches the
-        // point.
-        if (playerGameObject.CompareTag(playerTag) && onPlayerReached != null)
+        // The tag is compared only once SetPlayerReachedFunction has set it with the callback.
+        if (onPlayerReached != null && playerGameObject.CompareTag(playerTag))
         {
             if (currentPlayer == null)
             {

@@ -155,6 +155,8 @@ public class NavigationController : Singleton<NavigationController>
 
     private void OnReachedPoint(NavPoint point)
     {
+        // An empty or failed route leaves nothing to follow.
+        if (currentPath == null || currentPath.Count == 0) return;
         // Reaching the final point ends tracking, which destroys the arrow and the marker.
         if (point == currentPath.Last()) //закрываем навигацию если мы достигли конца 
         {
