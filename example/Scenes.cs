@@ -183,7 +183,7 @@ public static class Scenes
 
     static void BuildHud(Transform canvas)
     {
-        var hud = Ui<DisplayСonditionСar>("HUD", canvas);
+        var hud = Ui<DisplayConditionCar>("HUD", canvas);
         Set(hud, "InfoMachineDamaged", Ui<Text>("DamageMessage", hud.transform, false));
         foreach (var part in Enum.GetNames(typeof(PartCarDamageEnum)))
             Set(hud, part, Ui<Image>(part, hud.transform));

@@ -65,7 +65,7 @@ public class TruckTests : EngineTest
     public void HudColoursAndEngineEffectsFollowTheirConditionBands()
     {
         StartLevel();
-        var hud = Object.FindObjectOfType<DisplayСonditionСar>();
+        var hud = Object.FindObjectOfType<DisplayConditionCar>();
         foreach (var (condition, colour) in new[] { (96f, new Color(0, 1, 0)), (95f, new Color(0.6f, 1, 0)), (75f, new Color(1, 1, 0)), (35f, new Color(1, 0.5f, 0)), (25f, new Color(1, 0, 0)) })
         {
             hud.UpdateDisplayPartCar(PartCarDamageEnum.WheelBackLeft, condition, false);

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Asset type made from the Data menu. It has no fields.
 /// </summary>
 [CreateAssetMenu(fileName = "CarСonditionСar", menuName = "Data/CarСonditionСar")]
-public class CarСonditionСar : ScriptableObject
+public class CarConditionCar : ScriptableObject
 {
 
 

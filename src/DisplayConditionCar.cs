@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Colours the HUD part images from DamagePartAction and briefly shows a damage message.
 /// </summary>
-public class DisplayСonditionСar : MonoBehaviour
+public class DisplayConditionCar : MonoBehaviour
 {
 
     [SerializeField]
