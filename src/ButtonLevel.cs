@@ -34,9 +34,9 @@ public class ButtonLevel : MonoBehaviour
         btn = GetComponent<Button>();
         btn.onClick.AddListener(() => { return; });
         LevelText = GetComponentInChildren<Text>();
-        string _t = Level.ToString();
-        LevelText.text = _t;
-        name = _t;
+        string levelName = Level.ToString();
+        LevelText.text = levelName;
+        name = levelName;
         img = GetComponent<Image>();
         transform.localScale = Vector3.one;
         Open = false;

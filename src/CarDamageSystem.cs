@@ -118,18 +118,18 @@ public class CarDamageSystem : MonoBehaviour
 
     void CollisionCar(Vector3 pointContact)
     {
-        Vector3 vector3 = transform.TransformDirection(new Vector3(0, 0, 1));
-        Vector3 vector31 = pointContact - gameObject.transform.position;
+        Vector3 forward = transform.TransformDirection(Vector3.forward);
+        Vector3 toContact = pointContact - gameObject.transform.position;
         // The height is dropped so that only the horizontal direction of the contact decides the
         // side.
-        vector31 = new Vector3(vector31.x, 0, vector31.z);
+        toContact = new Vector3(toContact.x, 0, toContact.z);
         // The scale only lengthens the debug line. SignedAngle depends on direction alone and
         // returns -180 to 180 around up.
-        vector3 *= 100;
-        float angle = Vector3.SignedAngle(vector3, vector31, Vector3.up);
+        forward *= 100;
+        float angle = Vector3.SignedAngle(forward, toContact, Vector3.up);
         ApplyDamage(carDamageinfo.GetSide(angle), CalculationDamage());
         Debug.Log(angle + " " + carDamageinfo.GetSide(angle));
-        Debug.DrawLine(gameObject.transform.localPosition, gameObject.transform.localPosition + vector3 * 100, Color.blue, 1000);
+        Debug.DrawLine(gameObject.transform.localPosition, gameObject.transform.localPosition + forward * 100, Color.blue, 1000);
         Debug.DrawLine(gameObject.transform.position, pointContact, Color.red, 1000);
     }
 

@@ -112,8 +112,8 @@ public class GameManager : MonoBehaviour
         // This runs after the torque is written, so Init receives the upgraded value.
         carController.Init(lowOnButton, lowOffButton, diffLockOnButton, diffLockOffButton, playerCar.view.GetComponent<RCC_CarControllerV3>().engineTorque, playerCar.view.GetComponent<RCC_CarControllerV3>().maxspeed);
 
-        var particleS = playerCar.view.GetComponentsInChildren<ParticleSystem>();
-        foreach (var particle in particleS)
+        var particles = playerCar.view.GetComponentsInChildren<ParticleSystem>();
+        foreach (var particle in particles)
         {
             particle.transform.gameObject.SetActive(true);
 
@@ -147,25 +147,25 @@ public class GameManager : MonoBehaviour
                 playerTransform.transform.rotation = taskController.currentTask.pathPoints[0].transform.rotation;
             }
         }
-        StartCoroutine(Awbreke());
+        StartCoroutine(HoldBrake());
     }
-    float t = 0;
+    float holdTime = 0;
     /// <summary>
     /// Holds the car still with full brake for 2 seconds of scaled time. It makes no progress while
-    /// timeScale is 0. t is reset so it can run again.
+    /// timeScale is 0. holdTime is reset so it can run again.
     /// </summary>
-    IEnumerator Awbreke()
+    IEnumerator HoldBrake()
     {
 
-        while (t < 2)
+        while (holdTime < 2)
         {
-            t += Time.deltaTime;
+            holdTime += Time.deltaTime;
             playerCar.view.GetComponent<Rigidbody>().velocity = Vector3.zero;
             playerCar.view.GetComponent<RCC_CarControllerV3>().brakeInput = 10000f;
               playerCar.view.GetComponent<RCC_CarControllerV3>().GearBox();
             yield return null;
         }
-        t = 0;
+        holdTime = 0;
         yield return null;
     }
         

@@ -28,7 +28,7 @@ public class NavigationController : Singleton<NavigationController>
     /// <summary>
     /// True until the first route is shown, so the GameManager rotation update runs only once.
     /// </summary>
-    private bool flag;
+    private bool firstRoute;
     #endregion
 
     #region Public Fields
@@ -43,7 +43,7 @@ public class NavigationController : Singleton<NavigationController>
     // Start is called before the first frame update
     private void Start()
     {
-        flag = true;
+        firstRoute = true;
         pathFounder.RefreshGraph(navPoints);
     }
     public List<NavPoint> debugPathPoints = new List<NavPoint>();
@@ -145,9 +145,9 @@ public class NavigationController : Singleton<NavigationController>
         if (arrow != null && currentPath != null && currentPath.Count > 0)
         {
             arrow.GetComponent<NavigationArrow>().UpdateTarget(currentPath[0].transform);
-            if (flag)
+            if (firstRoute)
             {
-                flag = false;
+                firstRoute = false;
                 GameManager.instance.UpdateRotation(currentPath[0].transform);
             }
         }

@@ -173,7 +173,7 @@ public class OffroadCarController : MonoBehaviour
     private void Update()
     {
         DirtLogics();
-        SmokeWeedEveryday();
+        DirtEffects();
     }
 
     /// <summary>
@@ -270,7 +270,7 @@ public class OffroadCarController : MonoBehaviour
     /// <summary>
     /// Runs the mud particles, mud sound and screen splash from speed and throttle.
     /// </summary>
-    public void SmokeWeedEveryday()
+    public void DirtEffects()
     {
         if (inDirt)
         {

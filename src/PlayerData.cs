@@ -58,7 +58,7 @@ public class PlayerData : MonoBehaviour
     public static int steeringType;
     public static bool menuSteeringChoose;
 
-    public static bool CrosPropmoShowed;
+    public static bool CrossPromoShowed;
 
 
     private static int gold;
