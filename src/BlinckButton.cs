@@ -36,7 +36,7 @@ public class BlinckButton : MonoBehaviour {
             }
             else if (timer < 2)
             {
-                float alf = 1 * (timer / 2);
+                float alf = timer / 2;
                 if (alf > 1) alf = 1;
                 selfImage.color = new Color(selfImage.color.r, selfImage.color.g, selfImage.color.b, alf);
                 transform.localScale = Vector3.one * (minScale + (maxScale - minScale)*(timer - 1));

@@ -77,7 +77,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
-        Time.timeScale = 1; ;
+        Time.timeScale = 1;
     }
     private void Start()
     {
@@ -135,8 +135,7 @@ public class GameManager : MonoBehaviour
                 // up and the hold coroutine never starts.
                 if (!Physics.Raycast(new Ray(playerCar.FloorTransform.position, Vector3.down), out RaycastHit hit, 500, layerSpawn)) return;
                 // Lowering by the hit distance puts FloorTransform on the ground.
-                var diff = (Vector3.down * hit.distance);
-                playerCar.transform.position += diff;
+                playerCar.transform.position += Vector3.down * hit.distance;
             }
 
             else

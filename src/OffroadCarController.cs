@@ -68,7 +68,7 @@ public class OffroadCarController : MonoBehaviour
 
 
         // Only a player-driven car gets semi-automatic gears.
-        if ((!rcc.AIController && rcc.canControl))
+        if (!rcc.AIController && rcc.canControl)
         {
             rcc.semiAutomaticGear = true;
         }

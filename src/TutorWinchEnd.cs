@@ -10,7 +10,6 @@ public class TutorWinchEnd : MonoBehaviour
         // Only a collider whose child BoxCollider is tagged Player counts.
         if (other.GetComponentInChildren<BoxCollider>() && other.GetComponentInChildren<BoxCollider>().CompareTag("Player"))
         {
-            TutorialPosition delTuterial = GameManager.instance.playerCar.gameObject.GetComponent<TutorialPosition>();
             // Releases the car frozen since the winch lesson began.
             Destroy(GameManager.instance.playerCar.gameObject.GetComponent<TutorialPosition>());
             ShowTutor(indexOfTutorial);
