@@ -3,11 +3,11 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J1-J5: start, navigation, finish, next level / restart / menu, loss.</summary>
+/// <summary>Start, navigation, finish, next level / restart / menu, loss.</summary>
 public class MissionTests : EngineTest
 {
     [Fact]
-    public void J1_TheUpgradedCarStandsOnTheGroundAtTheFirstPointAndIsHeldFor2Seconds()
+    public void TheUpgradedCarStandsOnTheGroundAtTheFirstPointAndIsHeldFor2Seconds()
     {
         StartLevel();
         PlayerData.carInformation.currentCar.EngineUpgrade = 2;
@@ -43,7 +43,7 @@ public class MissionTests : EngineTest
     static float Turn(float from, float to) => ((to - from) % 360 + 540) % 360 - 180;
 
     [Fact]
-    public void J2_TheArrowLeadsAlongTheShortestRouteWhichShrinksAsPointsAreReached()
+    public void TheArrowLeadsAlongTheShortestRouteWhichShrinksAsPointsAreReached()
     {
         StartLevel();
         Assert.Equal(new[] { "N0", "N1", "N2" }, Route());
@@ -110,7 +110,7 @@ public class MissionTests : EngineTest
     }
 
     [Fact]
-    public void J3_FinishingUnlocksTheNextLevelSavesAndPausesAndTheLastLevelOpensTheNextPack()
+    public void FinishingUnlocksTheNextLevelSavesAndPausesAndTheLastLevelOpensTheNextPack()
     {
         var gm = StartLevel();
         var packs = PlayerData.levelPackInformation.levelPackInfo;
@@ -149,7 +149,7 @@ public class MissionTests : EngineTest
     }
 
     [Fact]
-    public void J4_NextLevelRestartAndMenuLoadTheRightSceneAndADlcPackGoesThroughTheDownloader()
+    public void NextLevelRestartAndMenuLoadTheRightSceneAndADlcPackGoesThroughTheDownloader()
     {
         var gm = StartLevel();
         Player.Enter(gm.taskController.currentTask.pathPoints.Last().gameObject);
@@ -176,7 +176,7 @@ public class MissionTests : EngineTest
     }
 
     [Fact]
-    public void J5_WaterAndAWreckEndInTheLossScreenAfter2SecondsAndOnlyAWreckBarsRestart()
+    public void WaterAndAWreckEndInTheLossScreenAfter2SecondsAndOnlyAWreckBarsRestart()
     {
         var gm = StartLevel();
         Player.Enter(Scenes.Find("Water"));

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J10-J16: profile, daily reward, ads, upgrade bars, level buttons, sounds, blinking button.</summary>
+/// <summary>Profile, daily reward, ads, upgrade bars, level buttons, sounds, blinking button.</summary>
 public class ProfileTests : EngineTest
 {
     /// <summary>A fresh start of the program on the same save folder, into the menu.</summary>
@@ -19,7 +19,7 @@ public class ProfileTests : EngineTest
     string Save(string name) => Path.Combine(saves, name);
 
     [Fact]
-    public void J10_ANewProfileIsWrittenWithDefaultsAndTheNextLaunchRestoresItUntilCleared()
+    public void ANewProfileIsWrittenWithDefaultsAndTheNextLaunchRestoresItUntilCleared()
     {
         Launch();
         Assert.All(new[] { "PlayerPrefs.json", "playerDatav0_1.dat", "playerInfoPartCar.json" }, f => Assert.True(File.Exists(Save(f))));
@@ -63,7 +63,7 @@ public class ProfileTests : EngineTest
     }
 
     [Fact]
-    public void J11_TheDailyRewardIsSkippedOnlyOnTheFirstLaunch()
+    public void TheDailyRewardIsSkippedOnlyOnTheFirstLaunch()
     {
         var reward = GM.Plugins.DailyReward.DailyRewardScript.instance;
         Launch();
@@ -75,7 +75,7 @@ public class ProfileTests : EngineTest
     }
 
     [Fact]
-    public void J12_RewardedAdsPayOnceButtonsFollowTheAdAndTheInterstitialShows()
+    public void RewardedAdsPayOnceButtonsFollowTheAdAndTheInterstitialShows()
     {
         Launch();
         int gold = PlayerData.Gold;
@@ -119,7 +119,7 @@ public class ProfileTests : EngineTest
     }
 
     [Fact]
-    public void J13_UpgradeBarsFillByLevelAndAreFullInTheUnusedColourFromLevel10()
+    public void UpgradeBarsFillByLevelAndAreFullInTheUnusedColourFromLevel10()
     {
         Launch();
         var car = MenuController.instance.upgradeController.plCar;
@@ -135,7 +135,7 @@ public class ProfileTests : EngineTest
     }
 
     [Fact]
-    public void J14_TheMenuOpensLevelButtonsUpToTheNextUnfinishedLevel()
+    public void TheMenuOpensLevelButtonsUpToTheNextUnfinishedLevel()
     {
         Launch();
         ButtonLevel[] Buttons() => UnityEngine.Object.FindObjectsOfType<ButtonLevel>();
@@ -151,7 +151,7 @@ public class ProfileTests : EngineTest
     }
 
     [Fact]
-    public void J15_OneShotsAreIgnoredWhilePlayingAndALoopPlaysUntilStopped()
+    public void OneShotsAreIgnoredWhilePlayingAndALoopPlaysUntilStopped()
     {
         StartLevel();
         var audio = AudioManager.instance;
@@ -173,7 +173,7 @@ public class ProfileTests : EngineTest
     }
 
     [Fact]
-    public void J16_TheBlinkingButtonPulsesInRealTimeWhilePausedAndRestartsOnEnable()
+    public void TheBlinkingButtonPulsesInRealTimeWhilePausedAndRestartsOnEnable()
     {
         var gm = StartLevel();
         var button = Scenes.Find("NextLevelButton");

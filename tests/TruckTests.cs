@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J6-J9: collision damage, repair, mud with low gear and diff lock, mud effects.</summary>
+/// <summary>Collision damage, repair, mud with low gear and diff lock, mud effects.</summary>
 public class TruckTests : EngineTest
 {
     static RCC_CarControllerV3 Rcc => Player.Car.GetComponent<RCC_CarControllerV3>();
@@ -19,7 +19,7 @@ public class TruckTests : EngineTest
     }
 
     [Fact]
-    public void J6_AHitDamagesThePartOnItsSideByTheSpeedAndTheNextLoadKeepsIt()
+    public void AHitDamagesThePartOnItsSideByTheSpeedAndTheNextLoadKeepsIt()
     {
         Drive(16);
         float damage = Resources.Load<DamageCount>("DamageCount").Damage(16 * 3.6f);
@@ -82,7 +82,7 @@ public class TruckTests : EngineTest
     }
 
     [Fact]
-    public void J7_RepairPricesTheDamagedCarAndRestoresItsParts()
+    public void RepairPricesTheDamagedCarAndRestoresItsParts()
     {
         Drive(10);
         Player.Hit(new Vector3(0, 0, 3));
@@ -102,7 +102,7 @@ public class TruckTests : EngineTest
     }
 
     [Fact]
-    public void J8_MudBrakesTheWheelsAndCutsPowerLowGearAndDiffLockToggleAndLeavingRestores()
+    public void MudBrakesTheWheelsAndCutsPowerLowGearAndDiffLockToggleAndLeavingRestores()
     {
         var gm = Drive(5);
         var rcc = Rcc;
@@ -156,7 +156,7 @@ public class TruckTests : EngineTest
     }
 
     [Fact]
-    public void J9_MovingInMudStartsParticlesSoundAndTheDirtFadeAndStoppingEndsThem()
+    public void MovingInMudStartsParticlesSoundAndTheDirtFadeAndStoppingEndsThem()
     {
         Random.InitState(2);
         var gm = Drive(5);

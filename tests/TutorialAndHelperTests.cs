@@ -2,11 +2,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J17 tutorials and J18 scene helpers.</summary>
+/// <summary>Tutorials and scene helpers.</summary>
 public class TutorialAndHelperTests : EngineTest
 {
     [Fact]
-    public void J17_TheLessonShowsItsStepsInTurnAndTheWinchHoldsTheCarUntilTheEndZone()
+    public void TheLessonShowsItsStepsInTurnAndTheWinchHoldsTheCarUntilTheEndZone()
     {
         StartLevel();
         Host.Run(2.1f);
